@@ -263,6 +263,7 @@ namespace Brivelin.Plugins.Export3D
         private Label lblLogicalName;
         private TextBox textBoxLogicalName;
         private IContainer components;
+        private bool updatingDialogData;
 
         #endregion Fields
     }
