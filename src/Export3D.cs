@@ -315,11 +315,18 @@ namespace Brivelin.Plugins.Export3D
                 }
                 finally
                 {
-                    // Only the root is disposed. After unwrapping, the outer clones in topNodes
-                    // are not reached here.
-                    if (topLevelNode != null)
+                    // The group made for several nodes holds all the clones. Otherwise each clone
+                    // in topNodes is disposed, which also reaches a node unwrapped from it.
+                    if (topLevelNode != null && topNodes.Count > 1)
                     {
                         SceneManager.DisposeSceneNode(topLevelNode);
+                    }
+                    else
+                    {
+                        foreach (ISceneNode node in topNodes)
+                        {
+                            SceneManager.DisposeSceneNode(node);
+                        }
                     }
                 }
             }
