@@ -29,7 +29,7 @@ namespace Brivelin.Plugins.Export3D
         private readonly string description;
         private readonly string pluginAuthor;
         private readonly string pluginName;
-        private readonly string pluginversion;
+        private readonly string pluginVersion;
 
         /// <summary>
         /// Holds the created menu entries; the list is filled in Initialize and never cleared.
@@ -46,7 +46,7 @@ namespace Brivelin.Plugins.Export3D
             this.pluginName = ResourceHelper.GetString("strPlugInName");
             this.description = ResourceHelper.GetString("strPlugInDescription");
             this.pluginAuthor = ResourceHelper.GetString("strPluginAuthor");
-            this.pluginversion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            this.pluginVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
             this.menuList = new Export3DMenuEntryList();
         }
 
@@ -131,7 +131,7 @@ namespace Brivelin.Plugins.Export3D
 
         public string Version
         {
-            get { return this.pluginversion; }
+            get { return this.pluginVersion; }
         }
 
         #endregion IPlugIn Members

@@ -20,7 +20,7 @@ namespace Brivelin.Plugins.Export3D
         #region Fields
 
         private string fileName = "";
-        private bool forView3D;
+        private bool for3DView;
         private bool exportInternals;
         private bool exportLights;
         /// <summary>
@@ -74,8 +74,8 @@ namespace Brivelin.Plugins.Export3D
 
         public bool For3DView
         {
-            get { return this.forView3D; }
-            set { this.forView3D = value; }
+            get { return this.for3DView; }
+            set { this.for3DView = value; }
         }
 
         public bool ExportInternals
@@ -168,7 +168,7 @@ namespace Brivelin.Plugins.Export3D
             }
 
             dest.fileName = this.fileName;
-            dest.forView3D = this.forView3D;
+            dest.for3DView = this.for3DView;
             dest.exportInternals = this.exportInternals;
             dest.exportLights = this.exportLights;
             dest.exportSelected = this.exportSelected;

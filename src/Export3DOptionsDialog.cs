@@ -143,7 +143,7 @@ namespace Brivelin.Plugins.Export3D
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(Export3DOptionsDialog));
-            this.lbl_FileName = new Label();
+            this.lblFileName = new Label();
             this.chkInternalObjects = new CheckBox();
             this.chkInternalLights = new CheckBox();
             this.gbOptions = new UltraGroupBox();
@@ -158,10 +158,10 @@ namespace Brivelin.Plugins.Export3D
             this.SuspendLayout();
 
             //
-            // lbl_FileName
+            // lblFileName
             //
-            resources.ApplyResources(this.lbl_FileName, "lblFileName");
-            this.lbl_FileName.Name = "lblFileName";
+            resources.ApplyResources(this.lblFileName, "lblFileName");
+            this.lblFileName.Name = "lblFileName";
 
             //
             // chkInternalObjects
@@ -236,9 +236,9 @@ namespace Brivelin.Plugins.Export3D
             resources.ApplyResources(this, "$this");
             this.Controls.Add(this.textBoxFileName);
             this.Controls.Add(this.gbOptions);
-            this.Controls.Add(this.lbl_FileName);
+            this.Controls.Add(this.lblFileName);
             this.Name = "Export3DOptionsDialog";
-            this.Controls.SetChildIndex(this.lbl_FileName, 0);
+            this.Controls.SetChildIndex(this.lblFileName, 0);
             this.Controls.SetChildIndex(this.gbOptions, 0);
             this.Controls.SetChildIndex(this.textBoxFileName, 0);
             ((System.ComponentModel.ISupportInitialize)(this.gbOptions)).EndInit();
@@ -252,7 +252,7 @@ namespace Brivelin.Plugins.Export3D
 
         #region Fields
 
-        private Label lbl_FileName;
+        private Label lblFileName;
         private CheckBox chkInternalObjects;
         private CheckBox chkInternalLights;
         private UltraGroupBox gbOptions;
