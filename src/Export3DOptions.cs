@@ -162,7 +162,7 @@ namespace Brivelin.Plugins.Export3D
             Export3DOptions dest = destination as Export3DOptions;
 
             // Any non-null destination of another type is rejected after the null check.
-            if (destination is Export3DOptions == false)
+            if (dest == null)
             {
                 throw new BaseInvalidOperationException("Copy values to object with wrong type.");
             }
@@ -222,7 +222,7 @@ namespace Brivelin.Plugins.Export3D
         }
 
         /// <summary>
-        /// The indexer's true argument presumably creates missing options. The logical name is not
+        /// The indexer's true argument creates missing options. The logical name is not
         /// stored as a default. Returns false without a category, otherwise the persist result.
         /// </summary>
         public bool WriteDefaults(CyDialogDefaultsEventArgs eventArgs)
